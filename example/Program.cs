@@ -25,9 +25,12 @@ public static class Host
             {
                 Run(line);
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentException)
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException
+                || e is TargetParameterCountException || e is OverflowException)
             {
                 Console.WriteLine(e.Message);
+                Input.held.Clear();
+                Input.axes.Clear();
             }
             Console.Write(Screen());
         }

@@ -45,6 +45,11 @@ public class JobTests
         Assert.Equal("Store", Scene);
         Run("esceneMenu", "escenePlay");
         Assert.Equal("Players", Scene);
+        System.Console.SetIn(new System.IO.StringReader("frames\nescenePlay 3\nframes x W\nesceneOptions"));
+        System.Console.SetOut(System.IO.TextWriter.Null);
+        Host.Main();
+        Assert.Empty(Input.held);
+        Assert.Equal("Options", Scene);
         Run("esceneMenu", "ExitGame");
         Assert.True(Application.quitRequested);
     }

@@ -8,7 +8,7 @@ public class PowersUp : MonoBehaviour
     {
         rb2D = GetComponent<Rigidbody2D>();
     }
-    private void Update()
+    private void FixedUpdate()
     {
         speed = PlataformSpawner.speed + Score.speedGameAscent/80;
         rb2D.MovePosition(new Vector2(rb2D.position.x, rb2D.position.y - speed));
