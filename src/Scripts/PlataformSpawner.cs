@@ -14,11 +14,11 @@ public class PlataformSpawner : MonoBehaviour
 
     public static float speed = .03f;
 
-    float waitTTTime = 1.5f;
-    float waitttttime = 1.5f;
+    float minWaitTime = 1.5f;
+    float startWaitTime = 1.5f;
     float waitTime;
     private int randomPlatform;
-    private float temp;
+    private float firstPlatformX;
 
     private void Start()
     {
@@ -38,18 +38,18 @@ public class PlataformSpawner : MonoBehaviour
 
         while (true)
         {
-            waitTime = Random.Range(waitTTTime, waitTTTime*1.5f);
-            waitTTTime = waitttttime - Score.speedGameAscent;
+            waitTime = Random.Range(minWaitTime, minWaitTime*1.5f);
+            minWaitTime = startWaitTime - Score.speedGameAscent;
             yield return new WaitForSecondsRealtime(waitTime);
             PlatformPosicion.x = Random.Range(-5.5f, 5.5f);
             randomPlatform = Random.Range(0, Plataforms.Length);
             Instantiate(Plataforms[randomPlatform], PlatformPosicion, new Quaternion(0, 0, 0, 0));
-            temp = PlatformPosicion.x;
+            firstPlatformX = PlatformPosicion.x;
             randomPlatform = Random.Range(0, Plataforms.Length);
-            if(5.5f-temp > 5.5+temp) {
-                PlatformPosicion.x = Random.Range(temp + 5.5f, 5.5f);
+            if(5.5f-firstPlatformX > 5.5+firstPlatformX) {
+                PlatformPosicion.x = Random.Range(firstPlatformX + 5.5f, 5.5f);
             }else {
-                PlatformPosicion.x = Random.Range(-5.5f, temp - 5.5f);
+                PlatformPosicion.x = Random.Range(-5.5f, firstPlatformX - 5.5f);
 
             }
             PowerUpPosicion.x = PlatformPosicion.x;
@@ -58,7 +58,7 @@ public class PlataformSpawner : MonoBehaviour
 
             if (Random.Range(-20,20) > 0)
             {
-                Instantiate(PowerUps[Mathf.FloorToInt(Random.Range(0, PowerUps.Length))], PowerUpPosicion, new Quaternion(0, 0, 0, 0));
+                Instantiate(PowerUps[Random.Range(0, PowerUps.Length)], PowerUpPosicion, new Quaternion(0, 0, 0, 0));
 
             }
 
