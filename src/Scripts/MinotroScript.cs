@@ -53,7 +53,7 @@ public class MinotroScript : MonoBehaviour
     public bool Heart = true;
     private bool revive;
 
-    private string status;
+    private string platformDirection;
 
     public float moveSpeedOnPlatform;
 
@@ -178,8 +178,8 @@ public class MinotroScript : MonoBehaviour
 
         if (IsMoved())
         {
-            Debug.Log(status);
-            if (status == $"Left")
+            Debug.Log(platformDirection);
+            if (platformDirection == "Left")
             {
                 Debug.Log("izquierda");
                 rb2D.AddForce(new Vector2(-moveSpeedOnPlatform, 0));
@@ -197,20 +197,20 @@ public class MinotroScript : MonoBehaviour
 
     private bool IsGrounded()
     {
-        var isGrounded = Physics2D.Raycast(this.transform.position, Vector2.down,
+        var hit = Physics2D.Raycast(this.transform.position, Vector2.down,
             cc2D.bounds.extents.y + extraHeight, escenaryLayerMask);
-        return isGrounded.collider != null;
+        return hit.collider != null;
     }
 
     private bool IsMoved()
     {
-        var isGrounded = Physics2D.Raycast(this.transform.position, Vector2.down,
+        var hit = Physics2D.Raycast(this.transform.position, Vector2.down,
             cc2D.bounds.extents.y + extraHeight, MovementPlatform);
-        if (isGrounded.collider != null)
+        if (hit.collider != null)
         {
-            status = isGrounded.collider.gameObject.tag;
+            platformDirection = hit.collider.gameObject.tag;
         }
-        return isGrounded.collider != null;
+        return hit.collider != null;
     }
 
     private IEnumerator Jump()

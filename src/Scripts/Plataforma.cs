@@ -13,11 +13,11 @@ public class Plataforma : MonoBehaviour
         speed = PlataformSpawner.speed;
         if(Random.Range(0,2) == 1)
         {
-            this.tag = $"Right";
+            this.tag = "Right";
         }
         else
         {
-            this.tag = $"Left";
+            this.tag = "Left";
         }
     }
 
