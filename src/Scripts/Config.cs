@@ -13,7 +13,7 @@ public class Config : MonoBehaviour
         public RuntimeAnimatorController pink;
     }
 
-    private string PPPF = "PostProcessingTrigger";
+    private string postProcessingKey = "PostProcessingTrigger";
 
     
     public animObj[] animationsInput = new animObj[10];
@@ -39,7 +39,7 @@ public class Config : MonoBehaviour
         PlayerInTheCard.animations = animationsInput;
         start = true;
 
-        if (PlayerPrefs.GetInt(PPPF) == 0)//postpocesing with the button
+        if (PlayerPrefs.GetInt(postProcessingKey) == 0)//postpocesing with the button
         {
             if (ConfigMode)
             {
@@ -65,14 +65,14 @@ public class Config : MonoBehaviour
 
     public void ToggleFX()
     {
-        if(PlayerPrefs.GetInt(PPPF) == 0)
+        if(PlayerPrefs.GetInt(postProcessingKey) == 0)
         {
-            PlayerPrefs.SetInt(PPPF, 1);
+            PlayerPrefs.SetInt(postProcessingKey, 1);
             PostPButton.GetComponent<Image>().sprite = On;
         }
         else
         {
-            PlayerPrefs.SetInt(PPPF, 0);
+            PlayerPrefs.SetInt(postProcessingKey, 0);
             PostPButton.GetComponent<Image>().sprite = Off;
         }
     }
