@@ -8,7 +8,7 @@ public class Score : MonoBehaviour
     private int score;
     public static float speedGame = 2f;
     public static float speedGameAscent = 0f;
-    private bool state = true;
+    private bool canCount = true;
     public static float staticspeedGame;
     public double DifficultValue;
     WaitForSecondsRealtime timeSpeed;
@@ -20,7 +20,7 @@ public class Score : MonoBehaviour
 
     private void Update()
     {
-        speedGameAscent = 0 + (float)DifficultValue;
+        speedGameAscent = (float)DifficultValue;
         speedGame = staticspeedGame - (float)DifficultValue;
         timeSpeed = new WaitForSecondsRealtime(speedGame);
         DifficultValue = Mathf.Sqrt(score) / 10;
@@ -32,17 +32,17 @@ public class Score : MonoBehaviour
     {
         ScoreTxt.text = score.ToString();
 
-        if (state)
+        if (canCount)
         {
-            StartCoroutine(nameof(enumerator));
+            StartCoroutine(nameof(CountScore));
         }
-        state = false;
+        canCount = false;
     }
 
-    IEnumerator enumerator()
+    IEnumerator CountScore()
     {
         yield return timeSpeed;
         score++;
-        state = true;
+        canCount = true;
     }
 }
