@@ -29,8 +29,6 @@ public static class Host
                 || e is TargetParameterCountException || e is OverflowException)
             {
                 Console.WriteLine(e.Message);
-                Input.held.Clear();
-                Input.axes.Clear();
             }
             Console.Write(Screen());
         }
@@ -46,6 +44,8 @@ public static class Host
     /// runs n frames holding those keys and axes.</summary>
     public static void Run(string line)
     {
+        Input.held.Clear(); // what the last command held, even one that failed, is let go
+        Input.axes.Clear();
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
         if (words[0] == "frames")
@@ -57,8 +57,6 @@ public static class Host
                 else Input.held.Add(Enum.Parse<KeyCode>(word, true));
             }
             for (var i = int.Parse(words[1]); i > 0 && !Application.quitRequested; i--) PlayerLoop.RunFrame();
-            Input.held.Clear();
-            Input.axes.Clear();
             return;
         }
         var button = SceneManager.GetActiveScene().GetRootGameObjects().SelectMany(o => o.GetComponents<MonoBehaviour>())
